@@ -8,24 +8,22 @@ static class Program
 {
     static void Main()
     {
-        UIAtlas marks = new UIAtlas("marks", "mark_cherry", "mark_lemon", "mark_plum", "mark_bell", "mark_seven", "mark_seven_glow",
+        UIAtlas marks = new UIAtlas("marks", "mark_cherry", "mark_lemon", "mark_bell", "mark_seven", "mark_seven_glow",
             "mark_wild", "mark_wild_x5", "mark_wild_x10", "mark_bonus", "mark_scatter", "sub_bonus");
-        UIAtlas blur = new UIAtlas("blur", "mark_cherry", "mark_lemon", "mark_plum", "mark_bell");
-        UIAtlas seven_frames = new UIAtlas("seven_frames", "seven_0", "seven_1", "seven_2", "seven_3");
+        UIAtlas blur = new UIAtlas("blur", "mark_cherry", "mark_lemon", "mark_bell");
         Func<string, EExtraMarkType, MarkInfo> mark = (name, type) => new MarkInfo { spriteName = name, spriteAtlas = marks, blurspriteAtlas = blur, markType = type };
-        MarkInfo cherry = mark("mark_cherry", EExtraMarkType.normal), lemon = mark("mark_lemon", EExtraMarkType.normal);
-        MarkInfo seven = mark("mark_seven", EExtraMarkType.normal);
-        seven.animationInfo = new MarkInfo.AnimationInfo { atlas = seven_frames, prefix = "seven_", sprite = "mark_seven_glow" };
+        MarkInfo cherry = mark("mark_cherry", EExtraMarkType.normal), seven = mark("mark_seven", EExtraMarkType.normal);
+        seven.animationInfo = new MarkInfo.AnimationInfo { atlas = new UIAtlas("seven_frames", "seven_0", "seven_1", "seven_2"), prefix = "seven_", sprite = "mark_seven_glow" };
         MarkInfo bell_bonus = mark("mark_bell", EExtraMarkType.normal);
         bell_bonus.subMarkInfo = mark("sub_bonus", EExtraMarkType.bonus);
-        List<MarkInfo> strip = new List<MarkInfo> { cherry, lemon, mark("mark_plum", EExtraMarkType.normal), cherry, mark("mark_wild", EExtraMarkType.wild),
-            mark("mark_bell", EExtraMarkType.normal), seven, lemon, mark("mark_bonus", EExtraMarkType.bonus), cherry, mark("mark_scatter", EExtraMarkType.scatter), bell_bonus };
+        List<MarkInfo> strip = new List<MarkInfo> { cherry, seven, cherry, mark("mark_wild", EExtraMarkType.wild), mark("mark_lemon", EExtraMarkType.normal),
+            cherry, mark("mark_bonus", EExtraMarkType.bonus), seven, cherry, mark("mark_scatter", EExtraMarkType.scatter), bell_bonus };
 
         SlotModel model = new SlotModel { strips = new List<MarkInfo>[5] };
         BarabanInfo[] barabans_info = new BarabanInfo[5];
         for (int i = 0; i < 5; i++)
         {
-            model.strips[i] = strip.Skip(i * 5 % strip.Count).Concat(strip.Take(i * 5 % strip.Count)).ToList();
+            model.strips[i] = strip.Skip(i * 3).Concat(strip.Take(i * 3)).ToList();
             barabans_info[i] = new BarabanInfo { id = i, pos = new Vector3(-320 + 160 * i, 0), rotate_direction = ERotateDirection.Down, marks_on_screen = 3 };
         }
         int[][] lines = { new[] { 1, 1, 1, 1, 1 }, new[] { 0, 0, 0, 0, 0 }, new[] { 2, 2, 2, 2, 2 }, new[] { 0, 1, 2, 1, 0 }, new[] { 2, 1, 0, 1, 2 } };

@@ -6,13 +6,7 @@ public class TweenMarkShine : TweenScale
 {
     public static TweenMarkShine Begin(GameObject go, Vector3 scale, Action onFinished)
     {
-        TweenMarkShine tween = go.GetComponent<TweenMarkShine>();
-        if (tween != null && tween.enabled)
-            scale = tween.from;
-        tween = Begin<TweenMarkShine>(go, 1f);
-        tween.from = scale;
-        tween.to = scale * 1.1f;
-        tween.animationCurve = SlotTweenManager.get_curve(ETweenType.elemet_win);
+        TweenMarkShine tween = TweenMark.Pulse<TweenMarkShine>(go, scale, 1f, 1.1f);
         tween.SetOnFinished(onFinished);
         return tween;
     }

@@ -21,7 +21,6 @@ public class UISlotController : MonoBehaviour
 
     List<UIBaraban> m_stopped_barabans = new List<UIBaraban>();
     int m_scatters_count;
-    bool m_spinning;
 
     void Awake()
     {
@@ -44,9 +43,6 @@ public class UISlotController : MonoBehaviour
 
     public void Spin()
     {
-        if (m_spinning)
-            return;
-        m_spinning = true;
         foreach (UIBaraban baraban in barabans)
         {
             foreach (UIBarabanSprite sprite in baraban.GetSpritesResult())
@@ -93,7 +89,6 @@ public class UISlotController : MonoBehaviour
         if (m_stopped_barabans.Count < barabans.Length)
             return;
 
-        m_spinning = false;
         SpinResult result = model.GetSpinResult();
         if (result.HasMark(EExtraMarkType.scatter) && AnimateScatterEvent != null)
             AnimateScatterEvent();

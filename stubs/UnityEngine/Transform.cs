@@ -92,11 +92,6 @@ namespace UnityEngine
         {
             return new Vector3(a.x * k, a.y * k, a.z * k);
         }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     public struct Quaternion
