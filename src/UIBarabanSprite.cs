@@ -242,6 +242,7 @@ public class UIBarabanSprite : UISprite
     {
         spriteName = markInfo.spriteName;
         UISlotController.AnimateBonusEvent -= AnimateBonus;
+        UISlotController.AnimateScatterEvent -= AnimateScatter;
         if (markAnimation != null)
         {
             Destroy(markAnimation.gameObject);
