@@ -48,20 +48,10 @@ public class SpecialMarksTests
         using (SlotScene scene = new SlotScene(plain, scatters, plain, plain, plain))
         {
             scene.SpinUntilStopped();
+            scene.SpinUntilStopped();
             scene.Run(0.2f);
             Assert.All(scene.slot.barabans[1].GetSpritesResult(), s => Assert.True(s.color.b < 1 && s.transform.localScale.x > 1));
             Assert.Equal(1, scene.slot.barabans[0].GetSpriteById(0).color.b);
-        }
-    }
-
-    [Fact]
-    public void AScatterSpriteListensOnceAcrossSpins()
-    {
-        List<MarkInfo> scatters = SlotScene.Strip(SlotScene.Mark("scatter", EExtraMarkType.scatter));
-        using (SlotScene scene = new SlotScene(plain, scatters, plain, plain, plain))
-        {
-            scene.SpinUntilStopped();
-            scene.SpinUntilStopped();
             Delegate handlers = (Delegate)typeof(UISlotController).GetField("AnimateScatterEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Assert.Equal(handlers.GetInvocationList().Length, handlers.GetInvocationList().Select(h => h.Target).Distinct().Count());
         }
