@@ -16,7 +16,7 @@ public class UIBaraban : MonoBehaviour
 
 
     public delegate void EventBaraban(UIBaraban baraban);
-    public static event EventBaraban OnBarababanStop;
+    public static event EventBaraban OnBarabanStop;
 
     private List<UIBarabanSprite> spriteList = new List<UIBarabanSprite>();
 
@@ -305,9 +305,9 @@ public class UIBaraban : MonoBehaviour
     private void OnEndTweenBackRotation(UITweener sender)
     {
         Destroy(sender);
-        if (OnBarababanStop != null)
+        if (OnBarabanStop != null)
         {
-            OnBarababanStop(this);
+            OnBarabanStop(this);
         }
     }
 

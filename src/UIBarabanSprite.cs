@@ -12,7 +12,7 @@ public class UIBarabanSprite : UISprite
     {
         UISlotController.OnSpinEvent += ResetAnimation;
         UISlotController.OnSpinEvent += OnStartSpin;
-        UIBaraban.OnBarababanStop += OnBarababanStop;
+        UIBaraban.OnBarabanStop += OnBarabanStop;
     }
 
     protected override void OnStart()
@@ -211,7 +211,7 @@ public class UIBarabanSprite : UISprite
         }
     }
 
-    private void OnBarababanStop(UIBaraban baraban)
+    private void OnBarabanStop(UIBaraban baraban)
     {
         if (GetComponentInParent<UIBaraban>().Equals(baraban))
         {
@@ -255,6 +255,6 @@ public class UIBarabanSprite : UISprite
         UISlotController.AnimateScatterEvent -= AnimateScatter;
         UISlotController.OnSpinEvent -= ResetAnimation;
         UISlotController.OnSpinEvent -= OnStartSpin;
-        UIBaraban.OnBarababanStop -= OnBarababanStop;
+        UIBaraban.OnBarabanStop -= OnBarabanStop;
     }
 }

@@ -25,7 +25,7 @@ public class UISlotController : MonoBehaviour
     void Awake()
     {
         instance = this;
-        UIBaraban.OnBarababanStop += OnBarababanStop;
+        UIBaraban.OnBarabanStop += OnBarabanStop;
         Player.onLinesCountUpdated += OnLinesCountUpdated;
     }
 
@@ -73,7 +73,7 @@ public class UISlotController : MonoBehaviour
             barabans[i].Stop(spin_time_step * i);
     }
 
-    private void OnBarababanStop(UIBaraban baraban)
+    private void OnBarabanStop(UIBaraban baraban)
     {
         m_stopped_barabans.Add(baraban);
         int scatters_before = m_scatters_count;
@@ -109,7 +109,7 @@ public class UISlotController : MonoBehaviour
 
     void OnDestroy()
     {
-        UIBaraban.OnBarababanStop -= OnBarababanStop;
+        UIBaraban.OnBarabanStop -= OnBarabanStop;
         Player.onLinesCountUpdated -= OnLinesCountUpdated;
     }
 }

@@ -43,7 +43,7 @@ public class SlotScene : IDisposable
         slot.model = Model(strips);
         slot.barabans_info = Enumerable.Range(0, 5).Select(i => new BarabanInfo { id = i, pos = new Vector3(160 * i, 0), rotate_direction = ERotateDirection.Down }).ToArray();
         Application.logMessageReceived += log.Add;
-        UIBaraban.OnBarababanStop += OnStop;
+        UIBaraban.OnBarabanStop += OnStop;
         Engine.RunFrame(0.02f);
     }
 
@@ -75,7 +75,7 @@ public class SlotScene : IDisposable
     public void Dispose()
     {
         Application.logMessageReceived -= log.Add;
-        UIBaraban.OnBarababanStop -= OnStop;
+        UIBaraban.OnBarabanStop -= OnStop;
         UILinesManager.extraAnimation = null;
         Engine.Clear();
     }
