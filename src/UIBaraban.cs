@@ -219,7 +219,7 @@ public class UIBaraban : MonoBehaviour
         }
     }
 
-    internal bool PrologRotation(float time)
+    internal bool ProlongRotation(float time)
     {
         canStop = false;
         time_rotation += time;

@@ -14,7 +14,7 @@ public class UISlotController : MonoBehaviour
     public SlotModel model;
     public float spin_time = 1f;
     public float spin_time_step = 0.3f;
-    public float prolog_time = 1f;
+    public float prolong_time = 1f;
 
     public UIBaraban[] barabans;
     public UILinesManager m_lines_manager;
@@ -83,7 +83,7 @@ public class UISlotController : MonoBehaviour
             foreach (UIBaraban spinning in barabans)
             {
                 if (!m_stopped_barabans.Contains(spinning))
-                    spinning.PrologRotation(prolog_time);
+                    spinning.ProlongRotation(prolong_time);
             }
         }
         if (m_stopped_barabans.Count < barabans.Length)
