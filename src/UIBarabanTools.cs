@@ -99,7 +99,7 @@ public class UIBarabanTools
                 }
                 if (max >= baraban.visible_rect.yMax)
                 {
-                    result.yMax = (max - baraban.visible_rect.yMax) / trans.localScale.y; ;
+                    result.yMax = (max - baraban.visible_rect.yMax) / trans.localScale.y;
                 }
                 Debug.LogWarning(result.yMin);
                 break;
