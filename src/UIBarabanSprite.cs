@@ -112,7 +112,7 @@ public class UIBarabanSprite : UISprite
             }
             else
             {
-                TweenMarkShine tween = TweenMarkShine.Begin(gameObject, transform.localScale, () =>
+                TweenMarkShine.Begin(gameObject, transform.localScale, () =>
                 {
                     AnimateExtra(EExtraMarkType.bonus);
                 });
@@ -181,7 +181,7 @@ public class UIBarabanSprite : UISprite
     {
         if (m_markInfo.markType == EExtraMarkType.scatter)
         {
-            TweenMarkShine striker = TweenMarkShine.Begin(gameObject, transform.localScale, null);
+            TweenMarkShine.Begin(gameObject, transform.localScale, null);
         }
     }
     private IEnumerator CreateAnimation(bool loop = true, int fps = 15)
