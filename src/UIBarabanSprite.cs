@@ -67,11 +67,11 @@ public class UIBarabanSprite : UISprite
 
             if(m_markInfo.subMarkInfo != null)
             {
-                UISprite subImaveSp = NGUITools.AddSprite(gameObject, atlas, m_markInfo.subMarkInfo.spriteName, 6);
+                UISprite subMarkSprite = NGUITools.AddSprite(gameObject, atlas, m_markInfo.subMarkInfo.spriteName, 6);
 
-                subImaveSp.MakePixelPerfect();
-                subImaveSp.transform.localScale = new Vector3(0.6f, 0.6f);
-                subImaveSp.transform.localPosition = new Vector3(30f, -50f);
+                subMarkSprite.MakePixelPerfect();
+                subMarkSprite.transform.localScale = new Vector3(0.6f, 0.6f);
+                subMarkSprite.transform.localPosition = new Vector3(30f, -50f);
             }
         }
     }
