@@ -120,7 +120,7 @@ public class UIBaraban : MonoBehaviour
         }
     }
 
-    public void InitMarkList(List<MarkInfo> spriteList)
+    public void InitMarkList(List<MarkInfo> marks)
     {
         if(marksResult.Count > 0)
         {
@@ -130,10 +130,10 @@ public class UIBaraban : MonoBehaviour
         marksResult.Clear();
         for (int i = 0; i < sprite_count; i++) //инициализируем результат
         {
-            marksResult.Insert(0, spriteList[spriteList.Count - 1]);
-            spriteList.RemoveAt(spriteList.Count-1);
+            marksResult.Insert(0, marks[marks.Count - 1]);
+            marks.RemoveAt(marks.Count-1);
         }
-        marksList = spriteList;
+        marksList = marks;
     }
 
     public void Spin(float time_rotation, float delay)
